@@ -76,7 +76,7 @@ namespace UnityEngine {
 			return gameObject.GetComponent<T>();
 		}
 
-		internal virtual Component CopyTo(GameObject owner){
+		internal Component CopyTo(GameObject owner){
 			Component c = (Component)MemberwiseClone();
 			c.gameObject = owner;
 			return c;
@@ -104,16 +104,8 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Component {
-		internal bool started;
-
 		public void StartCoroutine(IEnumerator routine){
 			Engine.Schedule(routine);
-		}
-
-		internal override Component CopyTo(GameObject owner){
-			MonoBehaviour c = (MonoBehaviour)base.CopyTo(owner);
-			c.started = false;
-			return c;
 		}
 
 		internal void Send(string message){
@@ -127,11 +119,13 @@ namespace UnityEngine {
 	/// </summary>
 	public static class Engine {
 		internal static List<GameObject> objects = new List<GameObject>();
+		private static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 		private static List<(IEnumerator routine, float resumeAt)> routines = new List<(IEnumerator, float)>();
 		private static float time;
 
 		public static void NewScene(){
 			objects.Clear();
+			started.Clear();
 			routines.Clear();
 			time = 0;
 		}
@@ -150,8 +144,7 @@ namespace UnityEngine {
 		public static void Frame(){
 			time += Time.deltaTime;
 			MonoBehaviour[] behaviours = Active().SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
-			foreach(MonoBehaviour b in behaviours.Where(b => !b.started)){
-				b.started = true;
+			foreach(MonoBehaviour b in behaviours.Where(started.Add)){
 				b.Send("Start");
 			}
 			foreach(MonoBehaviour b in behaviours){
