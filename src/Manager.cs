@@ -673,7 +673,7 @@ public class Manager : MonoBehaviour {
 	public void CreateBoxAtPos(int x,int y){
 	
 	values[y,x] = getMinValue();
-	GameObject go = Instantiate(boxTemplate) as GameObject;
+	GameObject go = Instantiate(boxTemplate);
 	go.transform.parent = boxesView.transform;
 	go.GetComponent<Box>().setPosition(x,y);
 	go.GetComponent<Box>().setValue(values[y,x],getSprite(values[y,x]));
