@@ -550,7 +550,7 @@ public class Manager : MonoBehaviour {
 	private Box getBoxAt(int x,int y){
 		GameObject go = getObjectAt(x,y);
 		if(go!=null){
-		return getObjectAt(x,y).GetComponent<Box>();
+		return go.GetComponent<Box>();
 			}
 		return null;
 	}
@@ -629,8 +629,7 @@ public class Manager : MonoBehaviour {
 		}
 		if(min<1 || min>=999999)return 1;
 		if(cnt>1){
-			int min1 = min*3;
-			return (Random.Range(0,2)<1)?min:min1;
+			return (Random.Range(0,2)<1)?min:min*3;
 		}
 		return min;
 	}
