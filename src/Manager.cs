@@ -557,13 +557,13 @@ public class Manager : MonoBehaviour {
 
 	private void addScore(int x){
 		score+=x;
-		scoreView.GetComponent<Text>().text = ""+score+"";
+		scoreView.GetComponent<Text>().text = ""+score;
 		if(bestScore<score){
 			bestScore = score;
 			// Best score is saved at once whenever it is beaten, so it lasts even without a clean
 			// game end.
 			PlayerPrefs.SetInt("BestScore",score);
-			bestView.GetComponent<Text>().text = ""+score+"";
+			bestView.GetComponent<Text>().text = ""+score;
 		}
 	}	
 
@@ -599,7 +599,7 @@ public class Manager : MonoBehaviour {
 	bestScore = 0;
 	// Zero is taken when nothing is saved yet, since GetInt has that default.
 	bestScore =	PlayerPrefs.GetInt("BestScore");
-	bestView.GetComponent<Text>().text = ""+bestScore+"";
+	bestView.GetComponent<Text>().text = ""+bestScore;
 
 }
 
